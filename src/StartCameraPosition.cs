@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+[System.Serializable]
+public class StartCameraPosition {
+
+	public List<Vector3> cameraStartPosition;
+
+}//EndOfStartCameraPosition
