@@ -262,7 +262,7 @@ public class GameOver : MonoBehaviour
 		// displays +6.
 		GameplayStorage.WinCounter += winCounterAdd;
 		winCounterAdd = winCounterAdd * 2; 
-		RefreshCounter(winScreen.cupPanel);
+		RefreshCounter(loseScreen.ownerPanel.activeSelf ? loseScreen.cupPanel : winScreen.cupPanel);
 		if (loseScreen.ownerPanel.activeSelf)
 		{
 			loseScreen.dubleAwardsButton.SetActive(false);

@@ -30,6 +30,11 @@ namespace UnityEngine
 			go.transform.root.gameObject.kept = true;
 		}
 
+		public static T FindObjectOfType<T>() where T : Object
+		{
+			return Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<T>().FirstOrDefault();
+		}
+
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			GameObject source = original as GameObject ?? (original as Component).gameObject;
