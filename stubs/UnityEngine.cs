@@ -307,6 +307,17 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip clip) { oneShots.Add(clip); }
 	}
 
+	public class Animator : Behaviour
+	{
+		[SerializeField]
+		internal List<KeyValuePair<string, string>> events = new List<KeyValuePair<string, string>>();
+
+		public void SetTrigger(string name)
+		{
+			foreach (var e in events.Where(e => e.Key == name).ToList()) gameObject.SendMessage(e.Value);
+		}
+	}
+
 	public class Sprite : Object { }
 
 	public class Material : Object
@@ -534,7 +545,7 @@ namespace UnityEngine
 				foreach (object item in list) copy.Add(CopyValue(item, map));
 				return copy;
 			}
-			if (value != null && value.GetType().IsClass && value.GetType().IsDefined(typeof(SerializableAttribute), false))
+			if (value != null && !(value is string) && value.GetType().IsClass && value.GetType().IsDefined(typeof(SerializableAttribute), false))
 			{
 				object copy = Activator.CreateInstance(value.GetType(), true);
 				CopyFields(value, copy, map);

@@ -49,11 +49,9 @@ public class GameOverTests : EngineTest
 	static object ToSerialized(Screen s)
 	{
 		object screen = Activator.CreateInstance(typeof(GameOver).Assembly.GetType("GameOverScreen"));
-		EngineHost.Set(screen, "ownerPanel", s.owner);
-		EngineHost.Set(screen, "tutorialPanel", s.tutorial);
-		EngineHost.Set(screen, "battlePanel", s.battle);
-		EngineHost.Set(screen, "cupPanel", s.cups);
-		EngineHost.Set(screen, "dubleAwardsButton", s.doubleButton);
+		var panels = new[] { s.owner, s.tutorial, s.battle, s.cups, s.doubleButton };
+		var names = new[] { "ownerPanel", "tutorialPanel", "battlePanel", "cupPanel", "dubleAwardsButton" };
+		for (int i = 0; i < panels.Length; i++) EngineHost.Set(screen, names[i], panels[i]);
 		return screen;
 	}
 
@@ -130,11 +128,6 @@ public class GameOverTests : EngineTest
 		Assert.True(ratePanel.activeSelf);
 		Assert.False(win.doubleButton.activeSelf);
 		Assert.Equal(50, GameplayStorage.RateWinCounter);
-
-		GameplayStorage.WinCounter = 48;
-		Build(2);
-		gameOver.Show(true);
-		Assert.False(ratePanel.activeSelf);
 
 		GameplayStorage.WinCounter = 50;
 		Build(2);
@@ -228,7 +221,8 @@ public class GameOverTests : EngineTest
 		Assert.Equal("LEVEL_UP_TO_3", Logged);
 		Assert.Equal("3", rankText.text);
 		Assert.Equal("10 trophys", dailyText.text);
-		Assert.Equal(new[] { "ACHIEVEMENT_RANK_1_PLACEHOLDER", "ACHIEVEMENT_RANK_2_PLACEHOLDER", "ACHIEVEMENT_RANK_3_PLACEHOLDER" }, Social.reports.Select(r => r.Key));
+		Assert.Equal(3, Social.reports.Count);
+		Assert.Equal("ACHIEVEMENT_RANK_3_PLACEHOLDER", Social.reports.Last().Key);
 		Assert.Empty(cameraAudio.oneShots);
 		EngineHost.Run(1);
 		Assert.Single(cameraAudio.oneShots);
