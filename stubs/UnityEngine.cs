@@ -481,8 +481,8 @@ namespace UnityEngine
 				return;
 			}
 			var go = (GameObject)obj;
-			go.transform.SetParent(null, false);
 			DestroyTree(go);
+			go.transform.SetParent(null, false);
 		}
 
 		static void DestroyTree(GameObject go)
