@@ -60,8 +60,10 @@ public class AutoHostMigration : NetworkMigrationManager
 			if (waitingToBecomeNewHost && NetworkManager.singleton != null)
 			{
 				Debug.Log("RECCONECT 1");
-				base.BecomeNewHost(NetworkManager.singleton.networkPort);
-				ClientMigrate();
+				if (base.BecomeNewHost(NetworkManager.singleton.networkPort))
+				{
+					ClientMigrate();
+				}
 			}
 			else if (waitingReconnectToNewHost)
 			{

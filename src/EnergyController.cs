@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Telsafen.Kepler.Client.Storage;
 
 public class EnergyController {
@@ -15,7 +16,7 @@ public class EnergyController {
 			return;
 		}
 		if (UserStorage.UserEnergy >= MaxEnergy) {
-			UserStorage.UserEndTimeForAddEnergy = DateTime.UtcNow.AddMinutes (AddEnergyMinutes).ToString ();
+			UserStorage.UserEndTimeForAddEnergy = DateTime.UtcNow.AddMinutes (AddEnergyMinutes).ToString (CultureInfo.InvariantCulture);
 		}
 		UserStorage.UserEnergy--;
 	}

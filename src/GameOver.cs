@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using AppodealAds.Unity.Api;
 using Telsafen.Kepler.Client.Storage;
@@ -72,7 +73,7 @@ public class GameOver : MonoBehaviour
 					ratePanel.SetActive(false);
 				}
 				// RateWinCounter 0 means no prompt has been shown yet. After that, the prompt
-				// returns only when WinCounter equals it exactly, and it then moves 50 further.
+				// returns once WinCounter reaches it, and it then moves 50 further.
 				if (GameplayStorage.RateWinCounter == 0)
 				{
 					if (GameplayStorage.WinCounter >= 30 && GameplayStorage.Rated == 0)
@@ -82,7 +83,7 @@ public class GameOver : MonoBehaviour
 						GameplayStorage.RateWinCounter = 50;
 					}
 				}
-				else if (GameplayStorage.RateWinCounter == GameplayStorage.WinCounter && GameplayStorage.Rated == 0)
+				else if (GameplayStorage.WinCounter >= GameplayStorage.RateWinCounter && GameplayStorage.Rated == 0)
 				{
 					winScreen.dubleAwardsButton.SetActive(false);
 					ratePanel.SetActive(true);
@@ -220,17 +221,17 @@ public class GameOver : MonoBehaviour
 	{
 		// If parsing fails, the end time stays DateTime.MinValue, the duration is negative, and
 		// the bonus is granted.
-		DateTime.TryParse(DailyBonus.userTimeCounter, out endTimeForAddEnergy);
+		DateTime.TryParse(DailyBonus.userTimeCounter, CultureInfo.InvariantCulture, DateTimeStyles.None, out endTimeForAddEnergy);
 		
 		duration = endTimeForAddEnergy - (DateTime.UtcNow.ToUniversalTime());
 		if(duration <= new TimeSpan(0, 0, 0, 0))
 		{
-			if (GameplayStorage.PlayerLevel > 0 && GameplayStorage.PlayerLevel < 4)
+			if (GameplayStorage.PlayerLevel > 0 && GameplayStorage.PlayerLevel <= 4)
 			{
 				GameplayStorage.WinCounter += 10;
 				winCounterAdd += 10;
 			}
-			else if (GameplayStorage.PlayerLevel > 4 && GameplayStorage.PlayerLevel < 8)
+			else if (GameplayStorage.PlayerLevel > 4 && GameplayStorage.PlayerLevel <= 8)
 			{
 				GameplayStorage.WinCounter += 12;
 				winCounterAdd += 12;
@@ -242,7 +243,7 @@ public class GameOver : MonoBehaviour
 			}
 			RefreshCounter(winScreen.cupPanel);
 			// The next daily bonus is due no earlier than 24 hours from now.
-			DailyBonus.userTimeCounter = DateTime.UtcNow.AddDays(1).ToString();
+			DailyBonus.userTimeCounter = DateTime.UtcNow.AddDays(1).ToString(CultureInfo.InvariantCulture);
 		}
 	}
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Collections;
 using UnityEngine.Networking;
 using System.Collections.Generic;
@@ -20,7 +21,7 @@ public class PlayerIdentity : NetworkBehaviour {
 
 	void Start(){
 
-		PlayerPrefs.SetString ("TauntTime", DateTime.UtcNow.AddMinutes (-1).ToString ());
+		PlayerPrefs.SetString ("TauntTime", DateTime.UtcNow.AddMinutes (-1).ToString (CultureInfo.InvariantCulture));
 		if (!isLocalPlayer) {
 			return;
 		}

@@ -33,14 +33,14 @@ public class PlayerLevelController : MonoBehaviour {
 		}
 		playerLevelText.text = playerLevel.ToString ();
 
-		if (playerLevel > 0 && playerLevel < 4) {
+		if (playerLevel > 0 && playerLevel <= 4) {
 			if (Application.systemLanguage == SystemLanguage.Russian) {
 				dailyCupText.text = "10 кубков";
 			} else {
 				dailyCupText.text = "10 trophys";
 			}
 
-		} else if (playerLevel > 4 && playerLevel < 8) {
+		} else if (playerLevel > 4 && playerLevel <= 8) {
 			if (Application.systemLanguage == SystemLanguage.Russian) {
 				dailyCupText.text = "12 кубков";
 			} else {

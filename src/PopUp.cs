@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
@@ -113,7 +114,7 @@ public class PopUp : MonoBehaviour {
                 // The last taunt time is kept in PlayerPrefs, so the one-minute lock outlasts
                 // closing the popup or restarting the scene.
                 if (PlayerPrefs.GetString("TauntTime") != string.Empty) {
-                    DateTime.TryParse(PlayerPrefs.GetString("TauntTime"), out tauntTime);
+                    DateTime.TryParse(PlayerPrefs.GetString("TauntTime"), CultureInfo.InvariantCulture, DateTimeStyles.None, out tauntTime);
 
                     // Locked while less than a minute has passed; for example a taunt at 12:00:20
                     // keeps the button off until 12:01:20.
@@ -154,9 +155,9 @@ public class PopUp : MonoBehaviour {
     }
 
     public void TountTower() {
-        // Stored in UTC with the default format and read back with TryParse in Start, so both
-        // sides must keep the same culture and format.
-        PlayerPrefs.SetString("TauntTime", DateTime.UtcNow.ToString());
+        // Stored in UTC in the invariant culture and read back with TryParse in Start in the same
+        // culture, so a change of the device's culture does not lift the lock.
+        PlayerPrefs.SetString("TauntTime", DateTime.UtcNow.ToString(CultureInfo.InvariantCulture));
         PopUpTower.GetComponent<Tower>().PopUpHide();
         
         foreach (GameObject tempController in GameObject.FindGameObjectsWithTag("Player")) {

@@ -40,21 +40,22 @@ public class TowerModel : Photon.PunBehaviour {
         if (flagTower != null)
         {
             float rotationFlag = 0f;
-            // Quaternion y, not an Euler angle: about 0.707 is a turn of 90 degrees, -0.707 is
-            // -90, and 1 is 180; any other facing leaves the flag at 0.
-            if (transform.parent.rotation.y == 0)
+            // Quaternion y taken with the sign of w, not an Euler angle: about 0.707 is a turn of
+            // 90 degrees, -0.707 is -90, and 1 or -1 is 180; any other facing leaves the flag at 0.
+            float y = transform.parent.rotation.w < 0 ? -transform.parent.rotation.y : transform.parent.rotation.y;
+            if (y == 0)
             {
                 rotationFlag = 0f;
             } 
-            else if (transform.parent.rotation.y > 0.65f && transform.parent.rotation.y < 0.75f)
+            else if (y > 0.65f && y < 0.75f)
             {
                 rotationFlag = -90f;
             }
-            else if (transform.parent.rotation.y < -0.65f && transform.parent.rotation.y > -0.75f)
+            else if (y < -0.65f && y > -0.75f)
             {
                 rotationFlag = 90f;
             }
-            else if (transform.parent.rotation.y == 1.0f)
+            else if (y == 1.0f || y == -1.0f)
             {
                 rotationFlag = -180f;
             }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
+using System.Globalization;
 using Telsafen.Kepler.Client.Storage;
 using Prototype.NetworkLobby;
 
@@ -59,7 +60,7 @@ public class UserController : MonoBehaviour {
 		}
 		mainMenu = GameObject.Find (MainPanelLobby).GetComponent<LobbyMainMenu> ();
 		//Читаем таймер энергии
-		DateTime.TryParse (UserStorage.UserEndTimeForAddEnergy, out endTimeForAddEnergy);
+		DateTime.TryParse (UserStorage.UserEndTimeForAddEnergy, CultureInfo.InvariantCulture, DateTimeStyles.None, out endTimeForAddEnergy);
 		//Check button
 		SwitchEnergyCounter ();
 	}//EndOfAwake
@@ -111,11 +112,11 @@ public class UserController : MonoBehaviour {
 		addToTimerMinutes = 20;
 		if (!readyTimerEnergy) {
 			if (isAdd) {
-				UserStorage.UserEndTimeForAddEnergy = endTimeForAddEnergy.AddMinutes (addToTimerMinutes).ToString ();
-				DateTime.TryParse (UserStorage.UserEndTimeForAddEnergy, out endTimeForAddEnergy);
+				UserStorage.UserEndTimeForAddEnergy = endTimeForAddEnergy.AddMinutes (addToTimerMinutes).ToString (CultureInfo.InvariantCulture);
+				DateTime.TryParse (UserStorage.UserEndTimeForAddEnergy, CultureInfo.InvariantCulture, DateTimeStyles.None, out endTimeForAddEnergy);
 			} else {
-				UserStorage.UserEndTimeForAddEnergy = DateTime.UtcNow.AddMinutes(addToTimerMinutes).ToString ();
-				DateTime.TryParse (UserStorage.UserEndTimeForAddEnergy, out endTimeForAddEnergy);
+				UserStorage.UserEndTimeForAddEnergy = DateTime.UtcNow.AddMinutes(addToTimerMinutes).ToString (CultureInfo.InvariantCulture);
+				DateTime.TryParse (UserStorage.UserEndTimeForAddEnergy, CultureInfo.InvariantCulture, DateTimeStyles.None, out endTimeForAddEnergy);
 			}
 			readyTimerEnergy = true;
 		}

@@ -101,13 +101,13 @@ public class GameOverTests : EngineTest
 	[Fact]
 	public void DailyBonusByRankOnlyWhenDue()
 	{
-		foreach (var (rank, bonus) in new[] { (2, 10), (6, 12), (9, 15) })
+		foreach (var (rank, bonus) in new[] { (2, 10), (4, 10), (6, 12), (8, 12), (9, 15) })
 		{
 			EngineHost.Reset();
 			GameplayStorage.PlayerLevel = rank;
 			Build(1);
 			gameOver.Show(true);
-			int winTrophies = rank == 2 ? 4 : 5;
+			int winTrophies = rank < 6 ? 4 : 5;
 			Assert.Equal(winTrophies + bonus, GameplayStorage.WinCounter);
 		}
 		// Already granted today: the next win gets no bonus.
@@ -235,12 +235,13 @@ public class GameOverTests : EngineTest
 
 		// The stored rank now matches: the next menu opens no panel.
 		EngineHost.Reset();
-		GameplayStorage.WinCounter = 30;
-		GameplayStorage.PlayerLevel = 3;
+		GameplayStorage.WinCounter = 50;
+		GameplayStorage.PlayerLevel = 4;
 		BuildMenu();
 		EngineHost.Run(0.05f);
 		Assert.False(levelUpPanel.activeSelf);
 		Assert.Equal("", Logged);
+		Assert.Equal("10 trophys", dailyText.text);
 	}
 
 	[Fact]
