@@ -31,7 +31,7 @@ public class GameOver : MonoBehaviour
 
 	int winCounterAdd;
 
-	DateTime endTimeForAddEnergy;
+	DateTime dailyBonusTime;
 	DateTime timeUtcNow;
 	TimeSpan duration;
 
@@ -221,9 +221,9 @@ public class GameOver : MonoBehaviour
 	{
 		// If parsing fails, the end time stays DateTime.MinValue, the duration is negative, and
 		// the bonus is granted.
-		DateTime.TryParse(DailyBonus.userTimeCounter, CultureInfo.InvariantCulture, DateTimeStyles.None, out endTimeForAddEnergy);
+		DateTime.TryParse(DailyBonus.userTimeCounter, CultureInfo.InvariantCulture, DateTimeStyles.None, out dailyBonusTime);
 		
-		duration = endTimeForAddEnergy - (DateTime.UtcNow.ToUniversalTime());
+		duration = dailyBonusTime - (DateTime.UtcNow.ToUniversalTime());
 		if(duration <= new TimeSpan(0, 0, 0, 0))
 		{
 			if (GameplayStorage.PlayerLevel > 0 && GameplayStorage.PlayerLevel <= 4)
