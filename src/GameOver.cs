@@ -223,7 +223,7 @@ public class GameOver : MonoBehaviour
 		// the bonus is granted.
 		DateTime.TryParse(DailyBonus.userTimeCounter, CultureInfo.InvariantCulture, DateTimeStyles.None, out dailyBonusTime);
 		
-		duration = dailyBonusTime - (DateTime.UtcNow.ToUniversalTime());
+		duration = dailyBonusTime - DateTime.UtcNow;
 		if(duration <= new TimeSpan(0, 0, 0, 0))
 		{
 			if (GameplayStorage.PlayerLevel > 0 && GameplayStorage.PlayerLevel <= 4)
@@ -285,16 +285,16 @@ public class GameOver : MonoBehaviour
 			if (winCounterAdd > 5)
 			{
 				// Requires a CupCounterPanel/CupText child path under the given panel.
-				panel.transform.FindChild("CupCounterPanel").transform.FindChild("CupText").GetComponent<Text>().text = "+" + winCounterAdd;
+				panel.transform.FindChild("CupCounterPanel").FindChild("CupText").GetComponent<Text>().text = "+" + winCounterAdd;
 			}
 			else
 			{
-				panel.transform.FindChild("CupCounterPanel").transform.FindChild("CupText").GetComponent<Text>().text = "+" + winCounterAdd;
+				panel.transform.FindChild("CupCounterPanel").FindChild("CupText").GetComponent<Text>().text = "+" + winCounterAdd;
 			}
 		}
 		else
 		{
-			panel.transform.FindChild("CupCounterPanel").transform.FindChild("CupText").GetComponent<Text>().text = "+" + winCounterAdd;
+			panel.transform.FindChild("CupCounterPanel").FindChild("CupText").GetComponent<Text>().text = "+" + winCounterAdd;
 		}
 	}
 }
