@@ -49,7 +49,7 @@ public class GameOver : MonoBehaviour
 		if (isWin)
 		{
 			winScreen.ownerPanel.SetActive(true);
-			if (Application.loadedLevelName == "TutorialScene")
+			if (Application.loadedLevelName == LevelsNames.TutorialSceneName)
 			{
 				winScreen.tutorialPanel.SetActive(true);
 				return;
@@ -163,7 +163,7 @@ public class GameOver : MonoBehaviour
 		else
 		{
 			loseScreen.ownerPanel.SetActive(true);
-			if (Application.loadedLevelName == "TutorialScene")
+			if (Application.loadedLevelName == LevelsNames.TutorialSceneName)
 			{
 				loseScreen.tutorialPanel.SetActive(true);
 				return;
@@ -224,7 +224,7 @@ public class GameOver : MonoBehaviour
 		DateTime.TryParse(DailyBonus.userTimeCounter, CultureInfo.InvariantCulture, DateTimeStyles.None, out dailyBonusTime);
 		
 		duration = dailyBonusTime - DateTime.UtcNow;
-		if(duration <= new TimeSpan(0, 0, 0, 0))
+		if(duration <= TimeSpan.Zero)
 		{
 			if (GameplayStorage.PlayerLevel > 0 && GameplayStorage.PlayerLevel <= 4)
 			{

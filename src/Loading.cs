@@ -27,7 +27,7 @@ public class Loading : MonoBehaviour
 			GameplayStorage.Sound = 1;
 			PhotonNetwork.offlineMode = true;
 			PhotonNetwork.CreateRoom(null);
-			PhotonNetwork.LoadLevel("TutorialScene");
+			PhotonNetwork.LoadLevel(LevelsNames.TutorialSceneName);
 		}
 		else
 		{

@@ -79,7 +79,7 @@ public class UserController : MonoBehaviour {
 		if (readyTimerEnergy) {
 			duration = endTimeForAddEnergy - DateTime.UtcNow;
 			//Если время закончилось обнулить
-			if (duration <= new TimeSpan (0, 0, 0, 0)) {
+			if (duration <= TimeSpan.Zero) {
 				readyTimerEnergy = false;
 				AddEnergy ();
 				return;
@@ -157,7 +157,7 @@ public class UserController : MonoBehaviour {
 				mainMenu.energyPanelButton.SetActive (true);
 				break;
 			}//EndOfSwitchCase2
-		case 3: 
+		case MaxEnergy: 
 			{
 				//ALL ON and timer off
 				energyIconArray [0].sprite = iconStatusEnergy [1];
