@@ -89,9 +89,9 @@ public class TutorialController : MonoBehaviour {
 		}
 		// Every tower is retagged "UnTower" and only tutorialTower[0] keeps "Tower"; later steps
 		// re-tag further tutorial towers one at a time.
-		foreach (GameObject gameObject in GameObject.FindGameObjectsWithTag("Tower"))
+		foreach (GameObject tower in GameObject.FindGameObjectsWithTag("Tower"))
 		{
-			gameObject.tag = "UnTower";
+			tower.tag = "UnTower";
 		}
 		tutorialTower[0].tag = "Tower"; 
 	}
@@ -267,9 +267,9 @@ public class TutorialController : MonoBehaviour {
 
 	IEnumerator HideText()
 	{
-		foreach (GameObject gameObject in GameObject.FindGameObjectsWithTag("Tower"))
+		foreach (GameObject tower in GameObject.FindGameObjectsWithTag("Tower"))
 		{
-			gameObject.tag = "UnTower";
+			tower.tag = "UnTower";
 		}
 		yield return new WaitForSeconds(3);
 		anim.SetTrigger("Hide");
@@ -317,9 +317,9 @@ public class TutorialController : MonoBehaviour {
 			}
 		}
 		// Restores every tower's tag before registering all of them in AllTower.
-		foreach (GameObject gameObject in GameObject.FindGameObjectsWithTag("UnTower"))
+		foreach (GameObject tower in GameObject.FindGameObjectsWithTag("UnTower"))
 		{
-			gameObject.tag = "Tower"; 
+			tower.tag = "Tower"; 
 		}
 		foreach (GameObject tower in GameObject.FindGameObjectsWithTag("Tower"))
 		{
