@@ -39,12 +39,12 @@ public class Player : Photon.PunBehaviour {
 	}
 
 	/// <summary>
-	/// towerId: the view of the clicked tower's owner; playerId: the view of the player who asks.
+	/// ownerViewId: the view of the clicked tower's owner; askingViewId: the asking player's view.
 	/// </summary>
 	[PunRPC]
-	public void AddToAlliance (int towerId, int playerId) {
-		Player owner = PhotonView.Find (towerId).GetComponent<Player> ();
-		Player asking = PhotonView.Find (playerId).GetComponent<Player> ();
+	public void AddToAlliance (int ownerViewId, int askingViewId) {
+		Player owner = PhotonView.Find (ownerViewId).GetComponent<Player> ();
+		Player asking = PhotonView.Find (askingViewId).GetComponent<Player> ();
 		if (owner.GetComponent<Enemy> ()) {
 			owner.friendId = asking.playerId;
 			asking.friendId = owner.playerId;
@@ -54,8 +54,8 @@ public class Player : Photon.PunBehaviour {
 	}
 
 	[PunRPC]
-	public void RemoveToAlliance (int towerId, int playerId) {
-		PhotonView.Find (towerId).GetComponent<Player> ().friendId = 0;
-		PhotonView.Find (playerId).GetComponent<Player> ().friendId = 0;
+	public void RemoveToAlliance (int ownerViewId, int askingViewId) {
+		PhotonView.Find (ownerViewId).GetComponent<Player> ().friendId = 0;
+		PhotonView.Find (askingViewId).GetComponent<Player> ().friendId = 0;
 	}
 }

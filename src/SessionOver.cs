@@ -77,7 +77,7 @@ public class SessionOver : MonoBehaviour {
     Invoke("ButtonEnable", 1.0f);
 }
 
-void SetAward(int topId )
+void SetAward(int rank )
     {
         // Offline matches grant no trophies or energy and log no win or loss event.
         if (PhotonNetwork.offlineMode)
@@ -89,7 +89,7 @@ void SetAward(int topId )
         {
             // Rank 1 adds 3 trophies, rank 2 adds 2, rank 3 adds 1, rank 4 adds none; any other
             // rank changes nothing.
-            switch (topId)
+            switch (rank)
             {
                 case 1:
                     cupBlock.SetActive(true);
