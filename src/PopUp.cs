@@ -53,8 +53,8 @@ public class PopUp : MonoBehaviour {
         // stands in for the number of players.
         if (PhotonNetwork.offlineMode) {
             playerListOffline = new List<GameObject>();
-            foreach (GameObject temPlayerList in GameObject.FindGameObjectsWithTag("Player")) {
-                playerListOffline.Add(temPlayerList);
+            foreach (GameObject player in GameObject.FindGameObjectsWithTag("Player")) {
+                playerListOffline.Add(player);
             }
         }
         
@@ -89,16 +89,16 @@ public class PopUp : MonoBehaviour {
         }
 
         //Set button to disable when request
-        foreach (GameObject tempController in GameObject.FindGameObjectsWithTag("Player")) {
+        foreach (GameObject player in GameObject.FindGameObjectsWithTag("Player")) {
             // Only the local player's object matters; if its friendId already points at the
             // clicked tower's owner, the popup offers only ending the alliance.
-            if (tempController.GetComponent<Player>().photonView.isMine && tempController.GetComponent<Player>().friendId == PhotonView.Find(clickTowerId).gameObject.GetComponent<Player>().playerId) {
+            if (player.GetComponent<Player>().photonView.isMine && player.GetComponent<Player>().friendId == PhotonView.Find(clickTowerId).gameObject.GetComponent<Player>().playerId) {
                 addAllianceButton.SetActive(false);
                 tauntButton.SetActive(false);
                 removeAllianceButton.SetActive(true);
                 return;
             }
-            else if (tempController.GetComponent<Player>().photonView.isMine && tempController.GetComponent<Player>().friendId != PhotonView.Find(clickTowerId).gameObject.GetComponent<Player>().playerId) {
+            else if (player.GetComponent<Player>().photonView.isMine && player.GetComponent<Player>().friendId != PhotonView.Find(clickTowerId).gameObject.GetComponent<Player>().playerId) {
                 tauntButton.SetActive(true);
                 removeAllianceButton.SetActive(false);
 
@@ -160,10 +160,10 @@ public class PopUp : MonoBehaviour {
         PlayerPrefs.SetString("TauntTime", DateTime.UtcNow.ToString(CultureInfo.InvariantCulture));
         PopUpTower.GetComponent<Tower>().PopUpHide();
         
-        foreach (GameObject tempController in GameObject.FindGameObjectsWithTag("Player")) {
-            if (tempController.GetComponent<Player>().thisPlayer) {
-                tempController.GetComponent<Player>().towerSelect = popUpTower;
-                tempController.GetComponent<Player>().TauntActionAllTower();
+        foreach (GameObject player in GameObject.FindGameObjectsWithTag("Player")) {
+            if (player.GetComponent<Player>().thisPlayer) {
+                player.GetComponent<Player>().towerSelect = popUpTower;
+                player.GetComponent<Player>().TauntActionAllTower();
             }
         }
     }
